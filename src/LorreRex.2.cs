@@ -69,6 +69,65 @@ return this.m_ChannelList[index] as AlnoVel.Channel;
 public virtual void Dispose() {
 this.Dispose(true);
 }
+public unsafe void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool disposing) {
+this.DeleteSubObjects();
+foreach (AlnoVel.Channel channel in this.m_ChannelList) {
+channel.Dispose();
+}
+this.m_ChannelList.Clear();
+// The native session was constructed in memory from Module.@new, so it is destroyed and that
+// memory handed back with Module.delete.
+if (this.m_pNativeSession != null) {
+Module.DestructNativeSession(this.m_pNativeSession);
+Module.delete((void*)this.m_pNativeSession);
+this.m_pNativeSession = null;
+}
+if (disposing) {
+System.GC.SuppressFinalize(this);
+}
+}
+/// <summary>
+/// Has the native session create the channels that the resource names for the type, wraps each in
+/// the Channel class of that type in order, then builds the sub-objects.
+/// </summary>
+public unsafe void CreateChannels(AlnoVel.SessionType type, string resource) {
+int numChannels = Module.FentetroSessionCreateChannels(this.m_pNativeSession, (int)type, resource);
+for (int i = 0; i < numChannels; i++) {
+AlnoVel.Channel channel;
+switch (type) {
+case AlnoVel.SessionType.AI:
+channel = new AlnoVel.AIChannel();
+break;
+case AlnoVel.SessionType.AO:
+channel = new AlnoVel.AOChannel();
+break;
+case AlnoVel.SessionType.DI:
+channel = new AlnoVel.DIChannel();
+break;
+case AlnoVel.SessionType.DO:
+channel = new AlnoVel.DOChannel();
+break;
+case AlnoVel.SessionType.CI:
+channel = new AlnoVel.CIChannel();
+break;
+case AlnoVel.SessionType.CO:
+channel = new AlnoVel.COChannel();
+break;
+case AlnoVel.SessionType.Serial:
+channel = new AlnoVel.SerialPort();
+break;
+case AlnoVel.SessionType.CAN:
+channel = new AlnoVel.CANPort();
+break;
+default:
+channel = new AlnoVel.Channel();
+break;
+}
+channel.m_pNativeChannel = Module.FentetroSessionGetChannel(this.m_pNativeSession, i);
+this.m_ChannelList.Add(channel);
+}
+this.CreateSubObjects();
+}
 /// <summary>
 /// Wraps the native sub-objects of the session in managed objects. Each is created only if its
 /// field is null, so repeated calls keep the existing wrappers and do not build duplicates.
@@ -130,6 +189,18 @@ private AlnoVel.DataStream m_pDataStream;
 public AnalogRawWriter(AlnoVel.DataStream pDataStream) {
 this.m_pDataStream = pDataStream;
 }
+public void WriteSingleScanUInt16(System.UInt16[] data) {
+this.m_pDataStream.WriteOneRawScanUInt16(data);
+}
+public void WriteSingleScanUInt32(System.UInt32[] data) {
+this.m_pDataStream.WriteOneRawScanUInt32(data);
+}
+public void WriteMultipleScansUInt16(int numScans, System.UInt16[,] data) {
+this.m_pDataStream.WriteMultipleRawScansUInt16(numScans, data);
+}
+public void WriteMultipleScansUInt32(int numScans, System.UInt32[,] data) {
+this.m_pDataStream.WriteMultipleRawScansUInt32(numScans, data);
+}
 private delegate void WriteMultipleScansDelegateUInt16(int numScans, System.UInt16[,] data);
 private delegate void WriteMultipleScansDelegateUInt32(int numScans, System.UInt32[,] data);
 private delegate void WriteSingleScanDelegateUInt16(System.UInt16[] data);
@@ -177,6 +248,12 @@ private AlnoVel.DataStream m_pDataStream;
 public AnalogScaledWriter(AlnoVel.DataStream pDataStream) {
 this.m_pDataStream = pDataStream;
 }
+public void WriteSingleScan(double[] data) {
+this.m_pDataStream.WriteOneScaledScan(data);
+}
+public void WriteMultipleScans(int numScans, double[,] data) {
+this.m_pDataStream.WriteMultipleScaledScans(numScans, data);
+}
 private delegate void WriteMultipleScansDelegate(int numScans, double[,] data);
 private delegate void WriteSingleScanDelegate(double[] data);
 public System.IAsyncResult BeginWriteSingleScan(System.AsyncCallback acb, object state, double[] data) {
@@ -201,6 +278,18 @@ public partial class DigitalWriter : System.IDisposable {
 private AlnoVel.DataStream m_pDataStream;
 public DigitalWriter(AlnoVel.DataStream pDataStream) {
 this.m_pDataStream = pDataStream;
+}
+public void WriteSingleScanUInt16(System.UInt16[] data) {
+this.m_pDataStream.WriteOneRawScanUInt16(data);
+}
+public void WriteSingleScanUInt32(System.UInt32[] data) {
+this.m_pDataStream.WriteOneRawScanUInt32(data);
+}
+public void WriteMultipleScansUInt16(int numScans, System.UInt16[,] data) {
+this.m_pDataStream.WriteMultipleRawScansUInt16(numScans, data);
+}
+public void WriteMultipleScansUInt32(int numScans, System.UInt32[,] data) {
+this.m_pDataStream.WriteMultipleRawScansUInt32(numScans, data);
 }
 private delegate void WriteMultipleScansDelegateUInt16(int numScans, System.UInt16[,] data);
 private delegate void WriteMultipleScansDelegateUInt32(int numScans, System.UInt32[,] data);
@@ -236,6 +325,18 @@ public partial class CounterWriter : System.IDisposable {
 private AlnoVel.DataStream m_pDataStream;
 public CounterWriter(AlnoVel.DataStream DataStream) {
 this.m_pDataStream = DataStream;
+}
+public void WriteSingleScanUInt16(System.UInt16[] data) {
+this.m_pDataStream.WriteOneRawScanUInt16(data);
+}
+public void WriteSingleScanUInt32(System.UInt32[] data) {
+this.m_pDataStream.WriteOneRawScanUInt32(data);
+}
+public void WriteMultipleScansUInt16(int numScans, System.UInt16[,] data) {
+this.m_pDataStream.WriteMultipleRawScansUInt16(numScans, data);
+}
+public void WriteMultipleScansUInt32(int numScans, System.UInt32[,] data) {
+this.m_pDataStream.WriteMultipleRawScansUInt32(numScans, data);
 }
 private delegate void WriteMultipleScansDelegateUInt16(int numScans, System.UInt16[,] data);
 private delegate void WriteMultipleScansDelegateUInt32(int numScans, System.UInt32[,] data);

@@ -175,6 +175,8 @@ namespace AlnoVel
 
         private int m_RawBufferSize;
 
+        private int m_RawBufferSizeUInt32;
+
         private int m_ScaledBufferSize;
 
         private unsafe ushort* m_pRawBufferUInt16;
@@ -399,6 +401,157 @@ namespace AlnoVel
             }
         }
 
+        public void WriteMultipleScaledScans(int numScans, double[,] buffer)
+        {
+            unsafe
+            {
+                AllocateScaledBuffer(numScans);
+                int scanSize = GetScanSize();
+                for (int scanIndex = 0; scanIndex < numScans; scanIndex++)
+                {
+                    for (int channelIndex = 0; channelIndex < scanSize; channelIndex++)
+                    {
+                        // Channel c of scan s goes to sample s * scanSize + c of the native buffer.
+                        m_pScaledBuffer[scanIndex * scanSize + channelIndex] = buffer[scanIndex, channelIndex];
+                    } //for each channel
+                } //for each scan of data
+
+                Module.FentetroDataStreamWriteScaledAnalogDataDouble(m_pNativeDataStream, numScans, (void*)m_pScaledBuffer, 0);
+            }
+        }
+
+        public void ReadOneRawScanUInt16(UInt16[] buffer)
+        {
+            unsafe
+            {
+                AllocateRawBufferUInt16(1);
+                Module.FentetroDataStreamReadRawDataUInt16(m_pNativeDataStream, 1, (void*)m_pRawBufferUInt16, 0);
+                // Copies exactly GetScanSize() samples; buffer needs at least that many elements.
+                int scanSize = GetScanSize();
+                for (int channelIndex = 0; channelIndex < scanSize; channelIndex++)
+                {
+                    buffer[channelIndex] = m_pRawBufferUInt16[channelIndex];
+                }
+            }
+        }
+
+        public void ReadMultipleRawScansUInt16(int numScans, UInt16[,] buffer)
+        {
+            unsafe
+            {
+                AllocateRawBufferUInt16(numScans);
+                Module.FentetroDataStreamReadRawDataUInt16(m_pNativeDataStream, numScans, (void*)m_pRawBufferUInt16, 0);
+                int scanSize = GetScanSize();
+                for (int scanIndex = 0; scanIndex < numScans; scanIndex++)
+                {
+                    for (int channelIndex = 0; channelIndex < scanSize; channelIndex++)
+                    {
+                        // Channel c of scan s sits at sample s * scanSize + c of the native buffer.
+                        buffer[scanIndex, channelIndex] = m_pRawBufferUInt16[scanIndex * scanSize + channelIndex];
+                    } //for each channel
+                } //for each scan of data
+            }
+        }
+
+        public void WriteOneRawScanUInt16(UInt16[] buffer)
+        {
+            unsafe
+            {
+                AllocateRawBufferUInt16(1);
+                int scanSize = GetScanSize();
+                for (int channelIndex = 0; channelIndex < scanSize; channelIndex++)
+                {
+                    m_pRawBufferUInt16[channelIndex] = buffer[channelIndex];
+                }
+
+                Module.FentetroDataStreamWriteRawDataUInt16(m_pNativeDataStream, 1, (void*)m_pRawBufferUInt16, 0);
+            }
+        }
+
+        public void WriteMultipleRawScansUInt16(int numScans, UInt16[,] buffer)
+        {
+            unsafe
+            {
+                AllocateRawBufferUInt16(numScans);
+                int scanSize = GetScanSize();
+                for (int scanIndex = 0; scanIndex < numScans; scanIndex++)
+                {
+                    for (int channelIndex = 0; channelIndex < scanSize; channelIndex++)
+                    {
+                        m_pRawBufferUInt16[scanIndex * scanSize + channelIndex] = buffer[scanIndex, channelIndex];
+                    } //for each channel
+                } //for each scan of data
+
+                Module.FentetroDataStreamWriteRawDataUInt16(m_pNativeDataStream, numScans, (void*)m_pRawBufferUInt16, 0);
+            }
+        }
+
+        public void ReadOneRawScanUInt32(UInt32[] buffer)
+        {
+            unsafe
+            {
+                AllocateRawBufferUInt32(1);
+                Module.FentetroDataStreamReadRawDataUInt32(m_pNativeDataStream, 1, (void*)m_pRawBufferUInt32, 0);
+                // Copies exactly GetScanSize() samples; buffer needs at least that many elements.
+                int scanSize = GetScanSize();
+                for (int channelIndex = 0; channelIndex < scanSize; channelIndex++)
+                {
+                    buffer[channelIndex] = m_pRawBufferUInt32[channelIndex];
+                }
+            }
+        }
+
+        public void ReadMultipleRawScansUInt32(int numScans, UInt32[,] buffer)
+        {
+            unsafe
+            {
+                AllocateRawBufferUInt32(numScans);
+                Module.FentetroDataStreamReadRawDataUInt32(m_pNativeDataStream, numScans, (void*)m_pRawBufferUInt32, 0);
+                int scanSize = GetScanSize();
+                for (int scanIndex = 0; scanIndex < numScans; scanIndex++)
+                {
+                    for (int channelIndex = 0; channelIndex < scanSize; channelIndex++)
+                    {
+                        // Channel c of scan s sits at sample s * scanSize + c of the native buffer.
+                        buffer[scanIndex, channelIndex] = m_pRawBufferUInt32[scanIndex * scanSize + channelIndex];
+                    } //for each channel
+                } //for each scan of data
+            }
+        }
+
+        public void WriteOneRawScanUInt32(UInt32[] buffer)
+        {
+            unsafe
+            {
+                AllocateRawBufferUInt32(1);
+                int scanSize = GetScanSize();
+                for (int channelIndex = 0; channelIndex < scanSize; channelIndex++)
+                {
+                    m_pRawBufferUInt32[channelIndex] = buffer[channelIndex];
+                }
+
+                Module.FentetroDataStreamWriteRawDataUInt32(m_pNativeDataStream, 1, (void*)m_pRawBufferUInt32, 0);
+            }
+        }
+
+        public void WriteMultipleRawScansUInt32(int numScans, UInt32[,] buffer)
+        {
+            unsafe
+            {
+                AllocateRawBufferUInt32(numScans);
+                int scanSize = GetScanSize();
+                for (int scanIndex = 0; scanIndex < numScans; scanIndex++)
+                {
+                    for (int channelIndex = 0; channelIndex < scanSize; channelIndex++)
+                    {
+                        m_pRawBufferUInt32[scanIndex * scanSize + channelIndex] = buffer[scanIndex, channelIndex];
+                    } //for each channel
+                } //for each scan of data
+
+                Module.FentetroDataStreamWriteRawDataUInt32(m_pNativeDataStream, numScans, (void*)m_pRawBufferUInt32, 0);
+            }
+        }
+
         public virtual void Dispose()
         {
             Dispose(true);
@@ -467,7 +620,7 @@ namespace AlnoVel
 
             int numSamples = ((int)(scanSize * numScans));
 
-            if (numSamples != m_RawBufferSize)
+            if (numSamples != m_RawBufferSizeUInt32)
             {
                 if (m_pRawBufferUInt32 != null)
                 {
@@ -477,7 +630,7 @@ namespace AlnoVel
                 // Allocate a unit32 buffer (4 byte elements)
                 void* pBuffer = Module.Alloc((UInt32)(numSamples << 2));
                 m_pRawBufferUInt32 = (UInt32*)pBuffer;
-                m_RawBufferSize = numSamples;
+                m_RawBufferSizeUInt32 = numSamples;
             }
         }
 
@@ -814,6 +967,32 @@ namespace AlnoVel
         /// </summary>
         private int m_CurrentIndex;
 
+        public DeviceEnumerator(string resourceName)
+            : base()
+        {
+            unsafe
+            {
+                m_pNativeDeviceEnum = Module.GetNativeDeviceEnumerator(resourceName);
+            }
+
+            Reset();
+        }
+
+        public virtual object Current
+        {
+            get
+            {
+                Device device = new Device();
+
+                unsafe
+                {
+                    device.m_pNativeDevice = Module.FentetroDeviceEnumeratorGetDevice(m_pNativeDeviceEnum, m_CurrentIndex);
+                }
+
+                return (device);
+            }
+        }
+
         [return: MarshalAs(UnmanagedType.U1)]
         public virtual bool MoveNext()
         {
@@ -907,6 +1086,34 @@ namespace AlnoVel
             m_pDataStream = pDataStream;
         }
 
+        public UInt16[] ReadSingleScanUInt16()
+        {
+            UInt16[] data = new UInt16[m_pDataStream.GetScanSize()];
+            m_pDataStream.ReadOneRawScanUInt16(data);
+            return (data);
+        }
+
+        public UInt32[] ReadSingleScanUInt32()
+        {
+            UInt32[] data = new UInt32[m_pDataStream.GetScanSize()];
+            m_pDataStream.ReadOneRawScanUInt32(data);
+            return (data);
+        }
+
+        public UInt16[,] ReadMultipleScansUInt16(int numScans)
+        {
+            UInt16[,] data = new UInt16[numScans, m_pDataStream.GetScanSize()];
+            m_pDataStream.ReadMultipleRawScansUInt16(numScans, data);
+            return (data);
+        }
+
+        public UInt32[,] ReadMultipleScansUInt32(int numScans)
+        {
+            UInt32[,] data = new UInt32[numScans, m_pDataStream.GetScanSize()];
+            m_pDataStream.ReadMultipleRawScansUInt32(numScans, data);
+            return (data);
+        }
+
         private delegate UInt16[] ReadSingleScanDelegateUInt16();
 
         /// <summary>
@@ -986,6 +1193,20 @@ namespace AlnoVel
             m_pDataStream = pDataStream;
         }
 
+        public double[] ReadSingleScan()
+        {
+            double[] data = new double[m_pDataStream.GetScanSize()];
+            m_pDataStream.ReadOneScaledScan(data);
+            return (data);
+        }
+
+        public double[,] ReadMultipleScans(int numScans)
+        {
+            double[,] data = new double[numScans, m_pDataStream.GetScanSize()];
+            m_pDataStream.ReadMultipleScaledScans(numScans, data);
+            return (data);
+        }
+
         private delegate double[] ReadSingleScanDelegate();
 
         /// <summary>
@@ -1037,6 +1258,34 @@ namespace AlnoVel
             : base()
         {
             m_pDataStream = pDataStream;
+        }
+
+        public UInt16[] ReadSingleScanUInt16()
+        {
+            UInt16[] data = new UInt16[m_pDataStream.GetScanSize()];
+            m_pDataStream.ReadOneRawScanUInt16(data);
+            return (data);
+        }
+
+        public UInt32[] ReadSingleScanUInt32()
+        {
+            UInt32[] data = new UInt32[m_pDataStream.GetScanSize()];
+            m_pDataStream.ReadOneRawScanUInt32(data);
+            return (data);
+        }
+
+        public UInt16[,] ReadMultipleScansUInt16(int numScans)
+        {
+            UInt16[,] data = new UInt16[numScans, m_pDataStream.GetScanSize()];
+            m_pDataStream.ReadMultipleRawScansUInt16(numScans, data);
+            return (data);
+        }
+
+        public UInt32[,] ReadMultipleScansUInt32(int numScans)
+        {
+            UInt32[,] data = new UInt32[numScans, m_pDataStream.GetScanSize()];
+            m_pDataStream.ReadMultipleRawScansUInt32(numScans, data);
+            return (data);
         }
 
         private delegate UInt16[] ReadSingleScanDelegateUInt16();
@@ -1105,6 +1354,34 @@ namespace AlnoVel
             : base()
         {
             m_pDataStream = pDataStream;
+        }
+
+        public UInt16[] ReadSingleScanUInt16()
+        {
+            UInt16[] data = new UInt16[m_pDataStream.GetScanSize()];
+            m_pDataStream.ReadOneRawScanUInt16(data);
+            return (data);
+        }
+
+        public UInt32[] ReadSingleScanUInt32()
+        {
+            UInt32[] data = new UInt32[m_pDataStream.GetScanSize()];
+            m_pDataStream.ReadOneRawScanUInt32(data);
+            return (data);
+        }
+
+        public UInt16[,] ReadMultipleScansUInt16(int numScans)
+        {
+            UInt16[,] data = new UInt16[numScans, m_pDataStream.GetScanSize()];
+            m_pDataStream.ReadMultipleRawScansUInt16(numScans, data);
+            return (data);
+        }
+
+        public UInt32[,] ReadMultipleScansUInt32(int numScans)
+        {
+            UInt32[,] data = new UInt32[numScans, m_pDataStream.GetScanSize()];
+            m_pDataStream.ReadMultipleRawScansUInt32(numScans, data);
+            return (data);
         }
 
         private delegate UInt16[] ReadSingleScanDelegateUInt16();
