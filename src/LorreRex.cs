@@ -572,21 +572,25 @@ namespace AlnoVel
                 if (m_pRawBufferUInt16 != null)
                 {
                     Module.Free(m_pRawBufferUInt16);
+                    m_pRawBufferUInt16 = null;
                 }
 
                 if (m_pRawBufferUInt32 != null)
                 {
                     Module.Free(m_pRawBufferUInt32);
+                    m_pRawBufferUInt32 = null;
                 }
 
                 if (m_pScaledBuffer != null)
                 {
                     Module.Free(m_pScaledBuffer);
+                    m_pScaledBuffer = null;
                 }
 
                 if (m_pMessageBuffer != null)
                 {
                     Module.Free(m_pMessageBuffer);
+                    m_pMessageBuffer = null;
                 }
             }
 
@@ -1038,7 +1042,7 @@ namespace AlnoVel
     } // Class DeviceCollection
 
     /// <summary>
-    /// Serialization writes only the error code through GetObjectData.
+    /// Serialization writes the base exception data and the error code through GetObjectData.
     /// </summary>
     [Serializable]
     public class AlnoVelException : System.Exception
@@ -1059,8 +1063,15 @@ namespace AlnoVel
             m_FentetroError = error;
         }
 
+        protected AlnoVelException(System.Runtime.Serialization.SerializationInfo si, System.Runtime.Serialization.StreamingContext sc)
+            : base(si, sc)
+        {
+            m_FentetroError = (Error)si.GetValue("FentetroErrorCode", typeof(Error));
+        }
+
         public override void GetObjectData(System.Runtime.Serialization.SerializationInfo si, System.Runtime.Serialization.StreamingContext sc)
         {
+            base.GetObjectData(si, sc);
             // The error is stored under the key "FentetroErrorCode".
             si.AddValue("FentetroErrorCode", m_FentetroError);
         }

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Runtime.Remoting.Messaging;
+using System.Runtime.Serialization.Formatters.Binary;
 using AlnoVel;
 using Xunit;
 
@@ -62,7 +64,19 @@ namespace AlnoVel.Tests
 
             Assert.Equal(Error.BadResourceString, Assert.Throws<AlnoVelException>(() => Open(SessionType.AI, "simu://Dev0/Ai3:1")).Error);
             Assert.Equal(Error.BadResourceString, Assert.Throws<AlnoVelException>(() => Open(SessionType.DI, "simu://Dev0/Ai0")).Error);
-            Assert.Equal(Error.DeviceInvalid, Assert.Throws<AlnoVelException>(() => Open(SessionType.AI, "simu://Dev3/Ai0")).Error);
+            AlnoVelException invalid = Assert.Throws<AlnoVelException>(() => Open(SessionType.AI, "simu://Dev3/Ai0"));
+            Assert.Equal(Error.DeviceInvalid, invalid.Error);
+
+            // An error that crosses a serialization boundary keeps its message and its code.
+            BinaryFormatter formatter = new BinaryFormatter();
+            using (MemoryStream bytes = new MemoryStream())
+            {
+                formatter.Serialize(bytes, invalid);
+                bytes.Position = 0;
+                AlnoVelException copy = (AlnoVelException)formatter.Deserialize(bytes);
+                Assert.Equal(invalid.Message, copy.Message);
+                Assert.Equal(Error.DeviceInvalid, copy.Error);
+            }
         }
 
         [Fact]
@@ -161,6 +175,9 @@ namespace AlnoVel.Tests
                 writer.WriteMultipleScans(1, new[,] { { 7.0, 8.0 } });
                 Assert.Equal(Error.Timeout, Assert.Throws<AlnoVelException>(() => reader.ReadMultipleScans(2)).Error);
                 Assert.Equal(new[] { 7.0, 8.0 }, reader.ReadSingleScan());
+
+                // A stream disposed by hand is disposed again with its session.
+                stream.Dispose();
             }
         }
 
