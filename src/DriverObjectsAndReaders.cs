@@ -347,11 +347,10 @@ namespace AlnoVel
             unsafe
             {
                 AllocateScaledBuffer(1);
-                Module.FentetroDataStreamReadScaledAnalogDataDouble(m_pNativeDataStream, 1, (void*)m_pScaledBuffer, 0);
-                IntPtr nativePtr = new IntPtr((void*)m_pScaledBuffer);
+                Module.FentetroDataStreamReadScaledAnalogDataDouble(m_pNativeDataStream, 1, m_pScaledBuffer, 0);
                 // Copies exactly GetScanSize() doubles. buffer needs at least that many elements,
                 // otherwise Marshal.Copy throws ArgumentOutOfRangeException.
-                Marshal.Copy(nativePtr, buffer, 0, GetScanSize());
+                Marshal.Copy(new IntPtr(m_pScaledBuffer), buffer, 0, GetScanSize());
             }
         }
 
@@ -362,11 +361,11 @@ namespace AlnoVel
                 // Sized before the read so the driver has room for numScans full scans. The same
                 // native block serves every scaled read and write on this stream.
                 AllocateScaledBuffer(numScans);
-                Module.FentetroDataStreamReadScaledAnalogDataDouble(m_pNativeDataStream, numScans, (void*)m_pScaledBuffer, 0);
+                Module.FentetroDataStreamReadScaledAnalogDataDouble(m_pNativeDataStream, numScans, m_pScaledBuffer, 0);
                 int scanSize = GetScanSize();
                 // Bytes per scan. Each scan holds scanSize doubles of 8 bytes, so 4 channels give
                 // 32 bytes per scan and scan 2 starts at byte 64 of the native buffer.
-                int sampleSize = (int)((((ulong)scanSize) << 3));
+                int scanSizeInBytes = scanSize * sizeof(double);
                 int scanOffset = 0;
                 for (int scanIndex = 0; scanIndex < numScans; scanIndex++)
                 {
@@ -374,14 +373,14 @@ namespace AlnoVel
                     for (int channelIndex = 0; channelIndex < scanSize; channelIndex++)
                     {
                         // Reads the double at byte offset index, which moves 8 bytes per channel.
-                        // Channel c of scan s sits at byte s * sampleSize + c * 8. buffer must be
-                        // at least [numScans, scanSize], otherwise this store throws
+                        // Channel c of scan s sits at byte s * scanSizeInBytes + c * 8. buffer must
+                        // be at least [numScans, scanSize], otherwise this store throws
                         // IndexOutOfRangeException.
                         buffer[scanIndex, channelIndex] = *(double*)((byte*)m_pScaledBuffer + index);
-                        index = index + 8;
+                        index = index + sizeof(double);
                     } //for each channel
 
-                    scanOffset = sampleSize + scanOffset;
+                    scanOffset = scanSizeInBytes + scanOffset;
                 } //for each scan of data
             }
         }
@@ -393,11 +392,10 @@ namespace AlnoVel
                 // Sized for one scan. If the previous call used a different scan count, the old
                 // block is freed first and its contents are gone.
                 AllocateScaledBuffer(1);
-                IntPtr nativePtr = new IntPtr((void*)m_pScaledBuffer);
                 // The samples must be in the native buffer before the write call, because the
                 // driver takes them from there. buffer needs at least GetScanSize() elements.
-                Marshal.Copy(buffer, 0, nativePtr, GetScanSize());
-                Module.FentetroDataStreamWriteScaledAnalogDataDouble(m_pNativeDataStream, 1, (void*)m_pScaledBuffer, 0);
+                Marshal.Copy(buffer, 0, new IntPtr(m_pScaledBuffer), GetScanSize());
+                Module.FentetroDataStreamWriteScaledAnalogDataDouble(m_pNativeDataStream, 1, m_pScaledBuffer, 0);
             }
         }
 
@@ -416,7 +414,7 @@ namespace AlnoVel
                     } //for each channel
                 } //for each scan of data
 
-                Module.FentetroDataStreamWriteScaledAnalogDataDouble(m_pNativeDataStream, numScans, (void*)m_pScaledBuffer, 0);
+                Module.FentetroDataStreamWriteScaledAnalogDataDouble(m_pNativeDataStream, numScans, m_pScaledBuffer, 0);
             }
         }
 
@@ -425,7 +423,7 @@ namespace AlnoVel
             unsafe
             {
                 AllocateRawBufferUInt16(1);
-                Module.FentetroDataStreamReadRawDataUInt16(m_pNativeDataStream, 1, (void*)m_pRawBufferUInt16, 0);
+                Module.FentetroDataStreamReadRawDataUInt16(m_pNativeDataStream, 1, m_pRawBufferUInt16, 0);
                 // Copies exactly GetScanSize() samples; buffer needs at least that many elements.
                 int scanSize = GetScanSize();
                 for (int channelIndex = 0; channelIndex < scanSize; channelIndex++)
@@ -440,7 +438,7 @@ namespace AlnoVel
             unsafe
             {
                 AllocateRawBufferUInt16(numScans);
-                Module.FentetroDataStreamReadRawDataUInt16(m_pNativeDataStream, numScans, (void*)m_pRawBufferUInt16, 0);
+                Module.FentetroDataStreamReadRawDataUInt16(m_pNativeDataStream, numScans, m_pRawBufferUInt16, 0);
                 int scanSize = GetScanSize();
                 for (int scanIndex = 0; scanIndex < numScans; scanIndex++)
                 {
@@ -464,7 +462,7 @@ namespace AlnoVel
                     m_pRawBufferUInt16[channelIndex] = buffer[channelIndex];
                 }
 
-                Module.FentetroDataStreamWriteRawDataUInt16(m_pNativeDataStream, 1, (void*)m_pRawBufferUInt16, 0);
+                Module.FentetroDataStreamWriteRawDataUInt16(m_pNativeDataStream, 1, m_pRawBufferUInt16, 0);
             }
         }
 
@@ -482,7 +480,7 @@ namespace AlnoVel
                     } //for each channel
                 } //for each scan of data
 
-                Module.FentetroDataStreamWriteRawDataUInt16(m_pNativeDataStream, numScans, (void*)m_pRawBufferUInt16, 0);
+                Module.FentetroDataStreamWriteRawDataUInt16(m_pNativeDataStream, numScans, m_pRawBufferUInt16, 0);
             }
         }
 
@@ -491,7 +489,7 @@ namespace AlnoVel
             unsafe
             {
                 AllocateRawBufferUInt32(1);
-                Module.FentetroDataStreamReadRawDataUInt32(m_pNativeDataStream, 1, (void*)m_pRawBufferUInt32, 0);
+                Module.FentetroDataStreamReadRawDataUInt32(m_pNativeDataStream, 1, m_pRawBufferUInt32, 0);
                 // Copies exactly GetScanSize() samples; buffer needs at least that many elements.
                 int scanSize = GetScanSize();
                 for (int channelIndex = 0; channelIndex < scanSize; channelIndex++)
@@ -506,7 +504,7 @@ namespace AlnoVel
             unsafe
             {
                 AllocateRawBufferUInt32(numScans);
-                Module.FentetroDataStreamReadRawDataUInt32(m_pNativeDataStream, numScans, (void*)m_pRawBufferUInt32, 0);
+                Module.FentetroDataStreamReadRawDataUInt32(m_pNativeDataStream, numScans, m_pRawBufferUInt32, 0);
                 int scanSize = GetScanSize();
                 for (int scanIndex = 0; scanIndex < numScans; scanIndex++)
                 {
@@ -530,7 +528,7 @@ namespace AlnoVel
                     m_pRawBufferUInt32[channelIndex] = buffer[channelIndex];
                 }
 
-                Module.FentetroDataStreamWriteRawDataUInt32(m_pNativeDataStream, 1, (void*)m_pRawBufferUInt32, 0);
+                Module.FentetroDataStreamWriteRawDataUInt32(m_pNativeDataStream, 1, m_pRawBufferUInt32, 0);
             }
         }
 
@@ -548,7 +546,7 @@ namespace AlnoVel
                     } //for each channel
                 } //for each scan of data
 
-                Module.FentetroDataStreamWriteRawDataUInt32(m_pNativeDataStream, numScans, (void*)m_pRawBufferUInt32, 0);
+                Module.FentetroDataStreamWriteRawDataUInt32(m_pNativeDataStream, numScans, m_pRawBufferUInt32, 0);
             }
         }
 
@@ -602,7 +600,7 @@ namespace AlnoVel
         {
             int scanSize = GetScanSize();
 
-            int numSamples = ((int)(scanSize * numScans));
+            int numSamples = scanSize * numScans;
 
             if (numSamples != m_RawBufferSize)
             {
@@ -611,9 +609,8 @@ namespace AlnoVel
                     Module.Free(m_pRawBufferUInt16);
                 }
 
-                // Allocate a unit16 buffer (2 byte elements)
-                void* pBuffer = Module.Alloc((UInt32)(numSamples << 1));
-                m_pRawBufferUInt16 = (UInt16*)pBuffer;
+                // Allocate a UInt16 buffer (2 byte elements)
+                m_pRawBufferUInt16 = (UInt16*)Module.Alloc((UInt32)(numSamples * sizeof(UInt16)));
                 m_RawBufferSize = numSamples;
             }
         }
@@ -622,7 +619,7 @@ namespace AlnoVel
         {
             int scanSize = GetScanSize();
 
-            int numSamples = ((int)(scanSize * numScans));
+            int numSamples = scanSize * numScans;
 
             if (numSamples != m_RawBufferSizeUInt32)
             {
@@ -631,9 +628,8 @@ namespace AlnoVel
                     Module.Free(m_pRawBufferUInt32);
                 }
 
-                // Allocate a unit32 buffer (4 byte elements)
-                void* pBuffer = Module.Alloc((UInt32)(numSamples << 2));
-                m_pRawBufferUInt32 = (UInt32*)pBuffer;
+                // Allocate a UInt32 buffer (4 byte elements)
+                m_pRawBufferUInt32 = (UInt32*)Module.Alloc((UInt32)(numSamples * sizeof(UInt32)));
                 m_RawBufferSizeUInt32 = numSamples;
             }
         }
@@ -642,7 +638,7 @@ namespace AlnoVel
         {
             int scanSize = GetScanSize();
 
-            int numSamples = ((int)(scanSize * numScans));
+            int numSamples = scanSize * numScans;
 
             // Reallocates only when the sample count changes, so repeated calls with the same scan
             // count reuse one native block. The size kept is in samples, not bytes. If the count
@@ -655,17 +651,16 @@ namespace AlnoVel
                 }
 
                 // Allocate the scaled buffer
-                void* pBuffer = Module.Alloc((UInt32)(numSamples << 3));
-                m_pScaledBuffer = (double*)pBuffer;
+                m_pScaledBuffer = (double*)Module.Alloc((UInt32)(numSamples * sizeof(double)));
                 m_ScaledBufferSize = numSamples;
             }
         }
 
         private unsafe void AllocateMessageBuffer(int numMessages, int messageSize)
         {
-            // The size here is already a byte count, so no shift is applied: 16 messages of 13
-            // bytes give 208 bytes. The block is replaced only when that product changes.
-            int bufferSize = ((int)(numMessages * messageSize));
+            // The size here is already a byte count, so no element size is applied: 16 messages of
+            // 13 bytes give 208 bytes. The block is replaced only when that product changes.
+            int bufferSize = numMessages * messageSize;
 
             if (bufferSize != m_MessageBufferSize)
             {
@@ -675,8 +670,7 @@ namespace AlnoVel
                 }
 
                 // Allocate the message buffer
-                void* pBuffer = Module.Alloc((UInt32)(bufferSize));
-                m_pMessageBuffer = (Byte*)pBuffer;
+                m_pMessageBuffer = (Byte*)Module.Alloc((UInt32)bufferSize);
                 m_MessageBufferSize = bufferSize;
             }
         }
