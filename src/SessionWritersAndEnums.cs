@@ -10,7 +10,7 @@ private unsafe AlnoVel.CFentetroSession* m_pNativeSession;
 public unsafe Session() {
 // Native storage is allocated first and constructed in place; if construction throws, the finally
 // block below frees it, because nothing else holds the pointer yet.
-AlnoVel.CFentetroSession* nativeMemory = (AlnoVel.CFentetroSession*)Module.@new(12u);
+AlnoVel.CFentetroSession* nativeMemory = (AlnoVel.CFentetroSession*)Module.@new((uint)sizeof(AlnoVel.CFentetroSession));
 // Set only after the native constructor returns, so the finally block can tell a thrown
 // construction from a completed one.
 bool constructed = false;
@@ -28,7 +28,7 @@ constructed = true;
 // Only the failure path frees here; on success the memory belongs to m_pNativeSession for the life
 // of this Session.
 if (!constructed) {
-Module.delete((void*)nativeMemory);
+Module.delete(nativeMemory);
 }
 }
 // Assigned only after the try/finally completes, so a failed construction never leaves a pointer
@@ -79,7 +79,7 @@ this.m_ChannelList.Clear();
 // memory handed back with Module.delete.
 if (this.m_pNativeSession != null) {
 Module.DestructNativeSession(this.m_pNativeSession);
-Module.delete((void*)this.m_pNativeSession);
+Module.delete(this.m_pNativeSession);
 this.m_pNativeSession = null;
 }
 if (disposing) {

@@ -1,13 +1,11 @@
 // Stand-in for the native driver and its hardware: the plain unmanaged structs that the driver's
 // objects are. They live on the native heap (see Module), so the wrappers' pointers stay valid.
-using System.Runtime.InteropServices;
 
 namespace AlnoVel
 {
     /// <summary>
-    /// Fits the 12 bytes that Session allocates with Module.@new(12u): one pointer and one int.
+    /// Session allocates it with Module.@new and constructs it in place.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 4)]
     public unsafe struct CFentetroSession
     {
         public CFentetroSessionObjects* m_pObjects;
