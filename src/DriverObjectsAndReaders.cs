@@ -173,7 +173,7 @@ namespace AlnoVel
 
         private int m_MessageBufferSize;
 
-        private int m_RawBufferSize;
+        private int m_RawBufferSizeUInt16;
 
         private int m_RawBufferSizeUInt32;
 
@@ -196,7 +196,7 @@ namespace AlnoVel
         {
             unsafe
             {
-                m_RawBufferSize = 0;
+                m_RawBufferSizeUInt16 = 0;
                 m_pRawBufferUInt16 = null;
                 m_pRawBufferUInt32 = null;
                 m_ScaledBufferSize = 0;
@@ -602,7 +602,7 @@ namespace AlnoVel
 
             int numSamples = scanSize * numScans;
 
-            if (numSamples != m_RawBufferSize)
+            if (numSamples != m_RawBufferSizeUInt16)
             {
                 if (m_pRawBufferUInt16 != null)
                 {
@@ -611,7 +611,7 @@ namespace AlnoVel
 
                 // Allocate a UInt16 buffer (2 byte elements)
                 m_pRawBufferUInt16 = (UInt16*)Module.Alloc((UInt32)(numSamples * sizeof(UInt16)));
-                m_RawBufferSize = numSamples;
+                m_RawBufferSizeUInt16 = numSamples;
             }
         }
 
