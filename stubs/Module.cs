@@ -109,9 +109,9 @@ namespace AlnoVel
 
             objects->m_DataStream.m_ScanSize = count;
             // The device's data sizes stand in SessionType order: AI, AO, DI, DO, CI, CO.
-            objects->m_DataStream.m_SampleSize = type < 6 ? (&device->m_AIDataSize)[type] : 0;
+            objects->m_DataStream.m_SampleSize = type < (int)SessionType.Info ? (&device->m_AIDataSize)[type] : 0;
             // An output and the input of its kind (AO and AI, DO and DI, CO and CI) share a wire.
-            objects->m_DataStream.m_Wire = device->m_Index * 9 + (type < 6 ? type & ~1 : type);
+            objects->m_DataStream.m_Wire = device->m_Index * 9 + (type < (int)SessionType.Info ? type & ~1 : type);
             return count;
         }
 
@@ -273,10 +273,10 @@ namespace AlnoVel
                 for (int i = 0; i < numSamples; i++)
                 {
                     if (write)
-                        wire.Samples.Enqueue(elementSize == 2 ? ((ushort*)buffer)[i] : elementSize == 4 ? ((uint*)buffer)[i] : ((double*)buffer)[i]);
-                    else if (elementSize == 2)
+                        wire.Samples.Enqueue(elementSize == sizeof(ushort) ? ((ushort*)buffer)[i] : elementSize == sizeof(uint) ? ((uint*)buffer)[i] : ((double*)buffer)[i]);
+                    else if (elementSize == sizeof(ushort))
                         ((ushort*)buffer)[i] = (ushort)wire.Samples.Dequeue();
-                    else if (elementSize == 4)
+                    else if (elementSize == sizeof(uint))
                         ((uint*)buffer)[i] = (uint)wire.Samples.Dequeue();
                     else
                         ((double*)buffer)[i] = wire.Samples.Dequeue();
